@@ -2,8 +2,9 @@
  * The host: does the part of Unity's Android player and of the game's Android activity. It builds
  * the scenes in code, answers the activity's calls, sends setdatas, runs frames at about 50 a
  * second and turns each line typed on its input into input for the next frames.
- *   dotnet run --project example -- pff             free play
- *   dotnet run --project example -- HOST PORT USER [TOURNAMENT]   a match on a Take5 server
+ *   dotnet run --project example -- pff [HOST PORT]              free play
+ *   dotnet run --project example -- HOST PORT USER [TOURNAMENT]  a match on a Take5 server
+ * HOST PORT is the Take5 server, whose page the gamecenter button fetches.
  */
 using System;
 using System.Collections.Concurrent;
@@ -47,13 +48,16 @@ public static class Host
 	public static void Start(string[] args)
 	{
 		bool free = args[0] == "pff";
+		string[] server = free ? args[1..] : args;
 		activity = new Activity { gameCenter = !free };
 		AndroidJavaClass.Register("com.unity3d.player.UnityPlayer", "currentActivity", activity);
 		Application.sceneBuilder = Scenes.Build;
 		Scenes.First();
+		var comm = (mobilecomm)GameObject.Find("Take5").GetComponent("mobilecomm");
+		if (server.Length > 1) comm.gamecenterUrl = $"http://{server[0]}:{server[1]}/gamecenter_android.php";
 		Engine.Frame();
 		string tournament = args.Length > 3 ? args[3] : "1";
-		GameObject.Find("Take5").SendMessage("setdatas", free ? "pff|||||||||" : $"session-{args[2]}|1|{args[0]}|{args[1]}|{args[2]}|0|1|pirates|0|{tournament}");
+		comm.gameObject.SendMessage("setdatas", free ? "pff|||||||||" : $"session-{args[2]}|1|{args[0]}|{args[1]}|{args[2]}|0|1|pirates|0|{tournament}");
 	}
 
 	// Applies one typed line; returns the frames to wait before the next one.

@@ -53,6 +53,7 @@ public class mobilecomm : MonoBehaviour {
 	
 	public GUITexture gc;
 	public GUITexture demo;
+	public string gamecenterUrl = "http://take5.example/gamecenter_android.php";
 	
 	void Start(){
 		gui_handle = (GUI_handle) GameObject.Find("Take5GUI").GetComponent("GUI_handle");
@@ -246,7 +247,7 @@ public class mobilecomm : MonoBehaviour {
 		}
 	
 	void getUrl(){
-		WWW www = new WWW("http://take5.example/gamecenter_android.php");
+		WWW www = new WWW(gamecenterUrl);
         StartCoroutine(WaitForRequest(www));
 	}
 	

@@ -153,14 +153,15 @@ public class ASuse : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Each ON_ handler checks whether ExternalInterface is available and logs a message when it is
-	/// not.
+	/// Each ON_ handler checks whether ExternalInterface is available; if it is, the handler hands its
+	/// message and arg to the page, else it logs a message.
 	/// </summary>
 	public void ON_LOADED(string arg) {
 		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
 		
 		if(Inited) {
 			string message = "ON_LOADED";
+			Notify(message, arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -172,6 +173,7 @@ public class ASuse : MonoBehaviour {
 		
 		if(Inited) {
 			string message = "ON_INITED";
+			Notify(message, arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -183,6 +185,7 @@ public class ASuse : MonoBehaviour {
 
 		if(Inited) {
 			string message = "ON_CONNECTED";
+			Notify(message, arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -194,6 +197,7 @@ public class ASuse : MonoBehaviour {
 
 		if(Inited) {
 			string message = "ON_DISCONNECTED";
+			Notify(message, arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -204,6 +208,7 @@ public class ASuse : MonoBehaviour {
 
 		if(Inited) {
 			string message = "ON_RECONNECTED";
+			Notify(message, arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -216,6 +221,7 @@ public class ASuse : MonoBehaviour {
 
 		if(Inited) {
 			string message = "ON_BOUNTY";
+			Notify(message, arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -226,6 +232,7 @@ public class ASuse : MonoBehaviour {
 
 		if(Inited) {
 			string message = "ON_READY";
+			Notify(message, arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -236,6 +243,7 @@ public class ASuse : MonoBehaviour {
 
 		if(Inited) {
 			string message = "ON_GAME_START";
+			Notify(message, arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -246,6 +254,7 @@ public class ASuse : MonoBehaviour {
 
 		if(Inited) {
 			string message = "ON_GAME_END";
+			Notify(message, arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -256,11 +265,17 @@ public class ASuse : MonoBehaviour {
 
 		if(Inited) {
 			string message = "ON_RESULT";
+			Notify(message, arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
 	}
 	
+	// One ActionScript statement that calls the page's flashId function with the message and arg.
+	private void Notify(string message, string arg) {
+		ActionScript.Statement("ExternalInterface.call('" + flashId + "', '" + message + "', '" + arg + "')");
+	}
+
 	public void ReadyPress() {
 		ON_READY("");
 	}

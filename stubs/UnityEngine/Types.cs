@@ -208,10 +208,11 @@ namespace UnityEngine
 
 namespace UnityEngine.Flash
 {
-	// Asks the web page that the host plugs in.
+	// Asks the web page that the host plugs in, and hands it statements.
 	public static class ActionScript
 	{
 		public static Func<string, object> page;
 		public static T Expression<T>(string expression) => (T)Convert.ChangeType(page(expression), typeof(T));
+		public static void Statement(string code) => page(code);
 	}
 }

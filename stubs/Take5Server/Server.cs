@@ -19,7 +19,7 @@ class Player
 	public string tournament;
 	public bool ready, over;
 	public int seed, score, time;
-	public void Send(string line) { try { writer.WriteLine(line); } catch (IOException) { } }
+	public void Send(string line) { try { writer.WriteLine(line); } catch (Exception) { } }
 }
 
 public static class Server

@@ -172,6 +172,7 @@ namespace UnityEngine
 			Input.keys.Clear();
 			GUI.list.Clear();
 			Application.openedURL = null;
+			Application.sceneBuilder = null;
 		}
 
 		static IEnumerable<MonoBehaviour> Live() => Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.alive && b.enabled && b.active);

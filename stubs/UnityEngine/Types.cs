@@ -116,7 +116,7 @@ namespace UnityEngine
 		public static void Label(Rect position, string text, GUIStyle style) => list.Add(text + " " + position);
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 	public enum KeyCode { Escape = 27 }
 
 	public struct Touch

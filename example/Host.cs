@@ -93,7 +93,7 @@ public static class Host
 				return int.Parse(word[1]);
 			case "show":
 				foreach (var t in UnityEngine.Object.FindObjectsOfType<GUITexture>().Where(t => t.enabled))
-					Console.WriteLine($"texture {t.name}: {t.texture?.name} {new Rect(t.transform.position.x * Screen.width + t.pixelInset.x, t.transform.position.y * Screen.height + t.pixelInset.y, t.pixelInset.width, t.pixelInset.height)}");
+					Console.WriteLine($"texture {t.name}: {t.texture?.name} {t.screenRect}");
 				foreach (var t in UnityEngine.Object.FindObjectsOfType<GUIText>().Where(t => t.enabled))
 					Console.WriteLine($"text {t.name}: \"{t.text}\" at {t.transform.position}");
 				foreach (var drawn in GUI.list) Console.WriteLine("gui " + drawn);

@@ -89,11 +89,13 @@ namespace UnityEngine
 		public Texture texture;
 		public Rect pixelInset;
 
-		// pixelInset placed at the position times the screen size.
+		// pixelInset placed at the position times the screen size; the host reads it too.
+		public Rect screenRect => new Rect(transform.position.x * Screen.width + pixelInset.x, transform.position.y * Screen.height + pixelInset.y, pixelInset.width, pixelInset.height);
+
 		public bool HitTest(Vector3 p)
 		{
-			float left = transform.position.x * Screen.width + pixelInset.x, bottom = transform.position.y * Screen.height + pixelInset.y;
-			return p.x >= left && p.x < left + pixelInset.width && p.y >= bottom && p.y < bottom + pixelInset.height;
+			var r = screenRect;
+			return p.x >= r.x && p.x < r.x + r.width && p.y >= r.y && p.y < r.y + r.height;
 		}
 	}
 

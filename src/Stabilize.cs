@@ -58,7 +58,7 @@ public class Stabilize : MonoBehaviour
 		this.prePos = transform.position;
 	}
 
-	private void OnCollision(Collision coll)
+	private void OnCollisionEnter(Collision coll)
 	{
 		this.moveThis();
 	}

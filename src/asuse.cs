@@ -117,12 +117,14 @@ public class ASuse : MonoBehaviour {
 				gui_handle.showWon();
 				Debug.Log("WON");
 				break;
-			// Ends the match at once: Main is flagged finished and not running, and timeScale 0
-			// freezes scaled game time.
+			// Ends the match at once: Main, once looked up, is flagged finished and not running, and
+			// timeScale 0 freezes scaled game time.
 			case INSTANT_LOST:
 				gui_handle.showLost();
-				gameData.finished = true;
-				gameData.running = false;
+				if(gameData != null) {
+					gameData.finished = true;
+					gameData.running = false;
+				}
 				Time.timeScale = 0;
 				break;
 			// Each poll that still sees SEED fetches the seed again and reloads the level chosen

@@ -55,7 +55,7 @@ public class Main : MonoBehaviour
 				// Clearing isStarted makes GameOver run only once.
 				isStarted = false;
 			}
-			if (chests<=0)
+			else if (chests<=0)
 			{
 				GameOver();
 				isStarted = false;

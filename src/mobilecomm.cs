@@ -151,7 +151,7 @@ public class mobilecomm : MonoBehaviour {
 	
 			case 2:
 			gui_handle.showReady();
-			if(!gameData.finished){
+			if(gameData == null || !gameData.finished){
 			Debug.Log("SHOWING READY!");
 			}
 			break;
@@ -184,8 +184,10 @@ public class mobilecomm : MonoBehaviour {
 	
 			case 16:
 			gui_handle.showLost();
-			gameData.finished = true;
-			gameData.running = false;
+			if(gameData != null){
+				gameData.finished = true;
+				gameData.running = false;
+			}
 			Time.timeScale = 0;
 			break;
 	

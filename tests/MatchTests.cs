@@ -88,6 +88,7 @@ public class MatchTests : Frames, IDisposable
 	public void AMatchRunsFromWaitingToTheVerdictAndExits()
 	{
 		Assert.StartsWith("Level", Match());
+		Assert.Contains("\nSHOWING READY!\n", output.ToString());
 		Assert.Contains("SEED:" + opponent.seedstring + "\n", output.ToString());
 
 		GameObject.Find("kincseslada1").transform.position = new Vector3(0, 0, 2.6f);
@@ -130,6 +131,17 @@ public class MatchTests : Frames, IDisposable
 
 		server.StandardInput.WriteLine("17|the tournament is closed");
 		Until(() => output.ToString().Contains("\nthe tournament is closed\n"));
+	}
+
+	[Fact]
+	public void A16BeforeTheLevelLoadsStillStopsTime()
+	{
+		StartServer();
+		Host.Start(new[] { "127.0.0.1", port.ToString(), "anna" });
+		Until(() => output.ToString().Contains("WAITING FOR OPPONENT!"));
+		server.StandardInput.WriteLine("16|");
+		Until(() => Gui.lost.active);
+		Assert.Equal(0, Time.timeScale);
 	}
 
 	[Fact]

@@ -91,6 +91,10 @@ public class PageTests : Frames
 	[Fact]
 	public void InstantLostEndsTheMatchAtOnce()
 	{
+		Poll(10);
+		Assert.True(gui.lost.active);
+		Assert.Equal(0, Time.timeScale);
+		Time.timeScale = 1;
 		Poll(8);
 		Poll(4);
 		Poll(10);

@@ -89,6 +89,7 @@ public class mobilecomm : MonoBehaviour {
 					if (ispff){
 						Application.LoadLevel("reset");
 						quiting = false;
+						quitcounter = 0;
 					}else{
 						exit();
 					}

@@ -41,6 +41,13 @@ public class PlayTests : Frames
 		Assert.Null(GameObject.Find("GameControll"));
 		Assert.NotNull(GameObject.Find("reset"));
 		Assert.True(GameObject.Find("demo").active);
+
+		Host.Command("touch 640 300");
+		Host.Command("release");
+		Run(2);
+		Get<Main>("GameControll").chests = 0;
+		Run(200);
+		Assert.NotNull(GameObject.Find("GameControll"));
 	}
 
 	[Fact]

@@ -141,7 +141,7 @@ public class mobilecomm : MonoBehaviour {
 		Debug.Log(e.type + " " + e.data);
 		switch(e.type){
 	
-			case 4:
+			case PLAYING:
 			if(!gamestarted){
 				getLevel();
 				gamestarted = true;
@@ -150,33 +150,33 @@ public class mobilecomm : MonoBehaviour {
 			Debug.Log("PLAYING");
 			break;
 	
-			case 2:
+			case SHOWING_READY:
 			gui_handle.showReady();
 			if(gameData == null || !gameData.finished){
 			Debug.Log("SHOWING READY!");
 			}
 			break;
 	
-			case 3:
+			case WAITING_FOR_OPPONENT:
 			gui_handle.showWaiting();
 			Debug.Log("WAITING FOR OPPONENT!");
 			break;
 			
-			case 7:
+			case LOST:
 			gui_handle.showLost();
 			take5.closeSocket();
 			Debug.Log("LOST");
 			WaitThenExit();
 			break;
 			
-			case 6:
+			case WON:
 			gui_handle.showWon();
 			take5.closeSocket();
 			Debug.Log("WON");
 			WaitThenExit();
 			break;
 			
-			case 15:
+			case DATA:
 			gameData = (Main) GameObject.Find("GameControll").GetComponent("Main");
 			gameData.oppScores = take5.opponentscore;
 			
@@ -196,7 +196,7 @@ public class mobilecomm : MonoBehaviour {
 			Debug.Log(take5.Log);
 			break;
 			
-			case 8:
+			case SEED:
 			
 			if(seedString.Equals(string.Empty)){
 				seedString = take5.seedstring;
@@ -273,27 +273,26 @@ public class mobilecomm : MonoBehaviour {
     }
 	
 	public void loadLevel(string level){
-		int i = 0;
-		i = Mathf.RoundToInt((float.Parse(level))/64);
-		string cr;
+		int i = Mathf.RoundToInt(float.Parse(level)/64);
+		string lvl;
 		switch(i){
 			case 0:
-				cr = "Level1";
+				lvl = "Level1";
 				break;
 			case 1:
-				cr = "Level2";
+				lvl = "Level2";
 				break;
 			case 2:
-				cr = "Level3";
+				lvl = "Level3";
 				break;
 			case 3:
-				cr = "Level4";
+				lvl = "Level4";
 				break;
 			default:
-				cr = "Level1";
+				lvl = "Level1";
 				break;
 		}
-		Application.LoadLevel(cr);
+		Application.LoadLevel(lvl);
 		gameData = (Main) GameObject.Find("GameControll").GetComponent("Main");
 		
 	}

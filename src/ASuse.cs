@@ -58,7 +58,7 @@ public class ASuse : MonoBehaviour {
 		
 		//GET EXTERNAL VARS
 		
-		string stage = (string) ActionScript.Expression<string>("Take5.getVars()");
+		string stage = ActionScript.Expression<string>("Take5.getVars()");
 		// Fields are read by position, so a variable string with fewer than eight '|'-separated
 		// parts throws IndexOutOfRangeException here in Start.
 		string[] stages = stage.Split('|');
@@ -85,7 +85,7 @@ public class ASuse : MonoBehaviour {
 	
 	void Update() {
 		if(round>25) {
-			state = (int)ActionScript.Expression<int>("Take5.getStatus()");
+			state = ActionScript.Expression<int>("Take5.getStatus()");
 			switch(state) {
 			
 			case DISCONNECTED:
@@ -130,7 +130,7 @@ public class ASuse : MonoBehaviour {
 			// Each poll that still sees SEED fetches the seed again and reloads the level chosen
 			// from it.
 			case SEED:
-				seedString = (string)ActionScript.Expression<string>("Take5.getSeed()");
+				seedString = ActionScript.Expression<string>("Take5.getSeed()");
 				Debug.Log(seedString);
 				loadLevel(seedString); //GO ON PLAY!
 				break;
@@ -139,7 +139,7 @@ public class ASuse : MonoBehaviour {
 			}
 			
 			if(gameData!= null) {
-				playersStream = (string)ActionScript.Expression<string>("Take5.getPlayers()");
+				playersStream = ActionScript.Expression<string>("Take5.getPlayers()");
 				string[] players = playersStream.Split('|');
 				// The opponent score is field index 2 of the '|'-split players string, stored as
 				// text, and only when at least three fields exist.
@@ -159,11 +159,10 @@ public class ASuse : MonoBehaviour {
 	/// message and arg to the page, else it logs a message.
 	/// </summary>
 	public void ON_LOADED(string arg) {
-		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
+		bool available = ActionScript.Expression<bool>("ExternalInterface.available");
 		
-		if(Inited) {
-			string message = "ON_LOADED";
-			Notify(message, arg);
+		if(available) {
+			Notify("ON_LOADED", arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -171,11 +170,10 @@ public class ASuse : MonoBehaviour {
 	
 	public void ON_INITED(string arg) {
 
-		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
+		bool available = ActionScript.Expression<bool>("ExternalInterface.available");
 		
-		if(Inited) {
-			string message = "ON_INITED";
-			Notify(message, arg);
+		if(available) {
+			Notify("ON_INITED", arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -183,11 +181,10 @@ public class ASuse : MonoBehaviour {
 
 	public void ON_CONNECTED(string arg) {
 
-		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
+		bool available = ActionScript.Expression<bool>("ExternalInterface.available");
 
-		if(Inited) {
-			string message = "ON_CONNECTED";
-			Notify(message, arg);
+		if(available) {
+			Notify("ON_CONNECTED", arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -195,22 +192,20 @@ public class ASuse : MonoBehaviour {
 
 
 	public void ON_DISCONNECTED(string arg) {
-		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
+		bool available = ActionScript.Expression<bool>("ExternalInterface.available");
 
-		if(Inited) {
-			string message = "ON_DISCONNECTED";
-			Notify(message, arg);
+		if(available) {
+			Notify("ON_DISCONNECTED", arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
 	}
 
 	public void ON_RECONNECTED(string arg) {
-		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
+		bool available = ActionScript.Expression<bool>("ExternalInterface.available");
 
-		if(Inited) {
-			string message = "ON_RECONNECTED";
-			Notify(message, arg);
+		if(available) {
+			Notify("ON_RECONNECTED", arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -219,55 +214,50 @@ public class ASuse : MonoBehaviour {
 		// Wraps the argument as JSON, e.g. 42 becomes {"opponentBounty":"42"}.
 		arg = "{\"opponentBounty\":\"" + arg + "\"}";
 
-		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
+		bool available = ActionScript.Expression<bool>("ExternalInterface.available");
 
-		if(Inited) {
-			string message = "ON_BOUNTY";
-			Notify(message, arg);
+		if(available) {
+			Notify("ON_BOUNTY", arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
 	}
 	public void ON_READY(string arg) {
 
-		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
+		bool available = ActionScript.Expression<bool>("ExternalInterface.available");
 
-		if(Inited) {
-			string message = "ON_READY";
-			Notify(message, arg);
+		if(available) {
+			Notify("ON_READY", arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
 	}
 	public void ON_GAME_START(string arg) {
 
-		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
+		bool available = ActionScript.Expression<bool>("ExternalInterface.available");
 
-		if(Inited) {
-			string message = "ON_GAME_START";
-			Notify(message, arg);
+		if(available) {
+			Notify("ON_GAME_START", arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
 	}
 	public void ON_GAME_END(string arg) {
 
-		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
+		bool available = ActionScript.Expression<bool>("ExternalInterface.available");
 
-		if(Inited) {
-			string message = "ON_GAME_END";
-			Notify(message, arg);
+		if(available) {
+			Notify("ON_GAME_END", arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
 	}
 	public void ON_RESULT(string arg) {
 
-		bool Inited = (bool)ActionScript.Expression<bool>("ExternalInterface.available");
+		bool available = ActionScript.Expression<bool>("ExternalInterface.available");
 
-		if(Inited) {
-			string message = "ON_RESULT";
-			Notify(message, arg);
+		if(available) {
+			Notify("ON_RESULT", arg);
 		} else {
 			Debug.Log("ExternalInterface not available");
 		}
@@ -304,11 +294,9 @@ public class ASuse : MonoBehaviour {
 	/// float.Parse throws on non-numeric text.
 	/// </summary>
 	public void loadLevel(string level) {
-		int clamped=0;
-		float parsedLevel = float.Parse(level);
-		clamped = (int)Mathf.Round(parsedLevel/64);
+		int index = (int)Mathf.Round(float.Parse(level)/64);
 		string lvl;
-		switch(clamped) {
+		switch(index) {
 		case 0:
 			lvl = "Level1";
 			break;

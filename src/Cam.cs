@@ -24,11 +24,11 @@ public class Cam : MonoBehaviour
 		}
 		else {
 			transform.LookAt(new Vector3(kaloz.transform.position.x/2,0,kaloz.transform.position.z));
-			float heightCam=1;
+			float xCam=1;
 			// Example: a pirate at x 3 puts the camera target at x 4; at x 0 or below it stays at
 			// 1.
-			if(kaloz.transform.position.x>0) heightCam=1+kaloz.transform.position.x;
-			transform.position=Vector3.Slerp(transform.position,new Vector3(heightCam,5.5F,kaloz.transform.position.z),0.05F);
+			if(kaloz.transform.position.x>0) xCam=1+kaloz.transform.position.x;
+			transform.position=Vector3.Slerp(transform.position,new Vector3(xCam,5.5F,kaloz.transform.position.z),0.05F);
 
 		}
 

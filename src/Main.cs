@@ -22,12 +22,12 @@ public class Main : MonoBehaviour
 	public bool running;
 	public bool isMobile;
 	public ThirdPersonController controller;
-	mobilecomm asuse;
+	mobilecomm mobileComm;
 
 	private void Start()
 	{
-		asuse = (mobilecomm)GameObject.Find("Take5").GetComponent("mobilecomm");
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		mobileComm = (mobilecomm)GameObject.Find("Take5").GetComponent("mobilecomm");
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		lastsent=GameLength;
 		this.gameTime = this.GameLength;
 		StartGame();
@@ -45,7 +45,7 @@ public class Main : MonoBehaviour
 			// Example: with lastsent at 60, a report goes out when gameTime drops to 54, and
 			// lastsent becomes 54.
 			if (this.gameTime < lastsent-5) {
-				asuse.sendReport(scores,GameLength - this.gameTime);
+				mobileComm.sendReport(scores,GameLength - this.gameTime);
 				lastsent=gameTime;
 			}
 
@@ -78,11 +78,11 @@ public class Main : MonoBehaviour
 		this.scores+=score;
 		// Negative scores may be added, but the total is floored at zero.
 		if(scores<0) scores=0;
-		asuse.sendReport(scores,GameLength - this.gameTime);
+		mobileComm.sendReport(scores,GameLength - this.gameTime);
 	}
 	public void GameOver()
 	{
 		controller.isControllable = false;
-		asuse.gameOver(this.scores,this.GameLength - this.gameTime);
+		mobileComm.gameOver(this.scores,this.GameLength - this.gameTime);
 	}
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 public class Press : MonoBehaviour
 {
 
-	public mobilecomm asuse;
+	public mobilecomm mobileComm;
 	public GUIText counter;
 	private float tempTime;
 	private bool isStarted = false;
@@ -17,7 +17,7 @@ public class Press : MonoBehaviour
 	
 	private void Start()
 	{
-		asuse = (mobilecomm)GameObject.Find("Take5").GetComponent("mobilecomm");
+		mobileComm = (mobilecomm)GameObject.Find("Take5").GetComponent("mobilecomm");
 	}
 
 	public void StartTimer()
@@ -45,8 +45,8 @@ public class Press : MonoBehaviour
 				gameOver.texture = timeIsUp;
 				active = false;
 				counter.enabled = false;
-				asuse.gui_handle.showGameOver();
-				asuse.gameOver(0,0);
+				mobileComm.gui_handle.showGameOver();
+				mobileComm.gameOver(0,0);
 			}
 		}
 	}
@@ -56,6 +56,6 @@ public class Press : MonoBehaviour
 		active = false;
 		counter.enabled = false;
 		isStarted = false;
-		asuse.ReadyPress();
+		mobileComm.ReadyPress();
 	}
 }

@@ -8,8 +8,8 @@ public class Restart : MonoBehaviour
 
 	private void Start()
 	{
-		mobilecomm asuse = (mobilecomm)GameObject.Find("Take5").GetComponent("mobilecomm");
-		asuse.checkForPff();
+		mobilecomm mobileComm = (mobilecomm)GameObject.Find("Take5").GetComponent("mobilecomm");
+		mobileComm.checkForPff();
 
 		
 	}

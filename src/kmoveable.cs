@@ -23,24 +23,24 @@ public class kmoveable : MonoBehaviour
 	{
 		if(Vector3.Distance(transform.position, hos.transform.position) < 0.6f)
 		{
-			Vector3 fuu = (transform.position - hos.transform.position);
-			fuu.Normalize();
-			fuu.y = 0;
+			Vector3 direction = (transform.position - hos.transform.position);
+			direction.Normalize();
+			direction.y = 0;
 			
 			//handling
-			if (Mathf.Abs(fuu.x) > Mathf.Abs(fuu.z))
+			if (Mathf.Abs(direction.x) > Mathf.Abs(direction.z))
 			{
-				fuu.z = 0;
+				direction.z = 0;
 				
-				fwd = new Vector3 ( Mathf.Round(hos.transform.position.x + fuu.x * 1) ,  0, transform.position.z);
+				fwd = new Vector3 ( Mathf.Round(hos.transform.position.x + direction.x * 1) ,  0, transform.position.z);
 			}
 			// When both components are equal, neither branch runs and the previous target is
 			// reused.
-			if (Mathf.Abs(fuu.z) > Mathf.Abs(fuu.x))
+			if (Mathf.Abs(direction.z) > Mathf.Abs(direction.x))
 			{
-				fuu.x = 0;
+				direction.x = 0;
 				
-				fwd = new Vector3 (transform.position.x,  0,  Mathf.Round(hos.transform.position.z + fuu.z*1));
+				fwd = new Vector3 (transform.position.x,  0,  Mathf.Round(hos.transform.position.z + direction.z*1));
 			}
 
 			transform.position = Vector3.Lerp(transform.position, fwd, 0.1F);
